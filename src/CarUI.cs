@@ -49,8 +49,8 @@ public class CarUI : MonoBehaviour
             bought.SetActive(true);
             unLocked.SetActive(false);
 
-            // The picker starts from the material colour, not the stored r, g, b.
-            picker.value = mat.color;
+            // The picker starts from the stored r, g, b, which Update copies back every frame.
+            picker.value = new Color(info.r, info.g, info.b);
             picker.gameObject.SetActive(true);
         }
         else

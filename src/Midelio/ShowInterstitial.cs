@@ -90,7 +90,7 @@ namespace Midelio
 		{
 			if(NetworkToUse == AdvertisingManager.AdNetwork.NONE)
 			{
-				BFEventsAdvertising.OnShowAd(AdvertisingManager.AdType.INTERSTITIAL);
+				BFEventsAdvertising.ShowAd(AdvertisingManager.AdType.INTERSTITIAL);
 			}
 			else if(NetworkToUse == AdvertisingManager.AdNetwork.ADMOB)
 			{
