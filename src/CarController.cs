@@ -151,7 +151,7 @@ namespace UnityStandardAssets.Vehicles.Car
 			if (accel > 0 && velocity.z >= bandTop)
 				fractionGear = Mathf.Max(fractionGear, 1f) + Time.deltaTime;
 			else
-				fractionGear = velocity.z / Band - (gearNum - 1);
+				fractionGear = BandFraction(velocity.z);
 
 			if (target != null)
 			{
@@ -179,7 +179,15 @@ namespace UnityStandardAssets.Vehicles.Car
 					CarEvents.Gear("EARLY", Color.yellow);
 			}
 			gearNum++;
-			fractionGear = body.velocity.z / Band - (gearNum - 1);
+			fractionGear = BandFraction(body.velocity.z);
+		}
+
+		/// <summary>
+		/// Where speed (metres per second) stands in the current gear's band.
+		/// </summary>
+		float BandFraction(float speed)
+		{
+			return speed / Band - (gearNum - 1);
 		}
 
 		/// <summary>
