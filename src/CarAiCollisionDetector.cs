@@ -101,20 +101,22 @@ public class CarAICollisionDetector : MonoBehaviour
 
                 if (!Physics.Raycast(ray, out hit, globalHit.distance + 10))
                 {
+                    float lane = target.axis == CarTarget.Axis.Z ? ray.origin.x : ray.origin.z;
                     // Moving to the opposite side is only accepted inside the rival lanes, which
                     // start at xPositionFirst and are 4.5 apart.
-                    if (InBounds(ray.origin.x, GameController.Instance.xPositionFirst, GameController.Instance.xPositionFirst + GameController.Instance.dto.rivals.Length * 4.5f))
+                    if (InBounds(lane, GameController.Instance.xPositionFirst, GameController.Instance.xPositionFirst + GameController.Instance.dto.rivals.Length * 4.5f))
                     {
-                        target.UpdateValue(ray.origin.x);
+                        target.UpdateValue(lane);
                         find = true;
                     }
                 }
             }
             else
             {
-                if (InBounds(ray.origin.x, GameController.Instance.XMinLane, GameController.Instance.XMinLane + GameController.Instance.otherLanes * 4.5f))
+                float lane = target.axis == CarTarget.Axis.Z ? ray.origin.x : ray.origin.z;
+                if (InBounds(lane, GameController.Instance.XMinLane, GameController.Instance.XMinLane + GameController.Instance.otherLanes * 4.5f))
                 {
-                    target.UpdateValue(ray.origin.x);
+                    target.UpdateValue(lane);
                     find = true;
                 }
             }

@@ -695,9 +695,10 @@ public class GameController : Singleton<GameController>
 
 	public void Nitro()
 	{
-		// Every press starts its own coroutine, and they all share usingNitro and currentNitro.
+		// A press stops the drain of the press before, so one coroutine drains currentNitro.
 		usingNitro = true;
-		StartCoroutine(NitroBar());
+		if (nitroBarRoutine != null) StopCoroutine(nitroBarRoutine);
+		nitroBarRoutine = StartCoroutine(NitroBar());
 	}
 
 	public void ReleaseNitro()
@@ -706,6 +707,7 @@ public class GameController : Singleton<GameController>
 	}
 
 	private bool usingNitro;
+	private Coroutine nitroBarRoutine;
 
 	IEnumerator NitroBar()
 	{

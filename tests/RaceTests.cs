@@ -159,6 +159,20 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void R4_ARivalOnAnXSegmentTakesTheSideLaneAcrossIt()
+	{
+		Play.NewPlayer();
+		Assert.True(Phone.Tap("Challenge0Race"));
+		CarAICollisionDetector rival = Play.Rival(1).GetComponent<CarAICollisionDetector>();
+		Play.ToGreen();
+		Play.Blocker(rival.detector.transform.position.x + 8, rival.detector.transform.position.z);
+		rival.target.axis = CarTarget.Axis.X;
+		Engine.Frame();
+		Engine.Frame();
+		Assert.InRange(Mathf.Abs(rival.target.transform.position.z - rival.detector.transform.position.z), 4.4f, 4.6f);
+	}
+
+	[Fact]
 	public void R5_TrafficOnTheOtherLanesDrivesFromTheStartAndBrakes()
 	{
 		Play.NewPlayer();

@@ -16,7 +16,7 @@ namespace Midelio
 			BFEventsAdvertising.OnShowAdmobInterstitial += ShowAd;
 		}
 
-		private void OnDestroy()
+		private void OnDisable()
 		{
 			BFEventsAdvertising.OnShowAdmobInterstitial -= ShowAd;
 		}
