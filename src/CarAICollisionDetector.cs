@@ -37,7 +37,7 @@ public class CarAICollisionDetector : MonoBehaviour
     {
         if (canSteer)
         {
-            Ray ray = new Ray();
+            Ray ray;
             if (target.axis == CarTarget.Axis.Z)
             {
                 ray = new Ray(detector.transform.position, Vector3.forward * target.direction);
@@ -76,7 +76,7 @@ public class CarAICollisionDetector : MonoBehaviour
             if (right == 0)
                 right = -1;
 
-            Ray ray = new Ray();
+            Ray ray;
             if (target.axis == CarTarget.Axis.Z)
             {
                 // The probe is 4.5 units to one side and starts 8 units behind the detector, so

@@ -52,7 +52,7 @@ public class CarSetup : MonoBehaviour {
        
 
         // Paint goes on a copied material so it changes only this car's bodywork.
-        Material mat = (Material)Instantiate(bodywork.material);
+        Material mat = Instantiate(bodywork.material);
         mat.color = new Color(info.r, info.g, info.b);
         bodywork.material = mat;
     }

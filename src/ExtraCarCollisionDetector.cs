@@ -15,9 +15,7 @@ public class ExtraCarCollisionDetector : MonoBehaviour {
 	void Update () {
 	RaycastHit hit;
 
-	Ray ray = new Ray();
-		 
-	ray = new Ray(detector.transform.position, Vector3.forward);
+	Ray ray = new Ray(detector.transform.position, Vector3.forward);
 	
 	// Any hit within 50 units along world forward triggers braking. Break is called only while not
 	// already braking.

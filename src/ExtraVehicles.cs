@@ -28,7 +28,6 @@ public class ExtraVehicles : MonoBehaviour {
 		CarEvents.OnGameStart-=StartExtras;
 	}
 	void LoadExtraVehicles(ISceneDTO obj){
-		LevelDTO l=(LevelDTO) obj;
 		float z=minZ;
 		extras= new List<GameObject>();
 		// Cars are placed from minZ to maxZ, with gaps from minZBetweenCars to maxZBetweenCars. If
@@ -38,10 +37,10 @@ public class ExtraVehicles : MonoBehaviour {
 			GameObject extraCar=pool.GetObjectForType(pool.ObjectPrefabs[extra].name,false,string.Empty);
 			// The range ends are inclusive, so lanes 0 to lanes-1 are possible. Lanes are 4.5
 			// apart: with minX -4.5, lane 2 sits at x=4.5.
-			int intlane=(int) NGUITools.RandomRange(0, lanes-1);
+			int intlane=NGUITools.RandomRange(0, lanes-1);
 			extraCar.transform.position= new Vector3(minX+4.5f*intlane, extraCar.transform.position.y, z);
 			// Each car gets its own target, and the car and target are linked both ways.
-			GameObject target=(GameObject) Instantiate(targetPrefab);
+			GameObject target=Instantiate(targetPrefab);
 			extraCar.GetComponent<UnityStandardAssets.Vehicles.Car.CarController>().target=target;
 
 			target.GetComponent<CarTarget>().car=extraCar;

@@ -242,7 +242,7 @@ public class GameController : Singleton<GameController>
 			ai.error = BFKCar.baseGearError - rival.gearErrorPoints * BFKCar.gearErrorDecrement;
 			ai.minNitroGear = rival.nitroError;
 
-			GameObject target = (GameObject)Instantiate(targetPrefab);
+			GameObject target = Instantiate(targetPrefab);
 			target.GetComponent<CarTarget>().car = rivalGO;
 
 			CarController cc = rivalGO.GetComponent<CarController>();
@@ -265,7 +265,7 @@ public class GameController : Singleton<GameController>
 		playerGO.GetComponent<CarSetup>().SetUp(dto.player, number);
 		playerGO.GetComponent<InputController>().sensitivity = dto.sensitivity;
 
-		GameObject playerTarget = (GameObject)Instantiate(targetPrefab);
+		GameObject playerTarget = Instantiate(targetPrefab);
 		playerTarget.GetComponent<CarTarget>().car = playerGO;
 
 		playerController = playerGO.GetComponent<CarController>();
@@ -290,7 +290,7 @@ public class GameController : Singleton<GameController>
 				ai.error = BFKCar.baseGearError - rival.gearErrorPoints * BFKCar.gearErrorDecrement;
 				ai.minNitroGear = rival.nitroError;
 
-				GameObject target = (GameObject)Instantiate(targetPrefab);
+				GameObject target = Instantiate(targetPrefab);
 				target.GetComponent<CarTarget>().car = rivalGO;
 
 				CarController cc = rivalGO.GetComponent<CarController>();
@@ -365,7 +365,7 @@ public class GameController : Singleton<GameController>
 					//Amateur mode
 					if (dto.type == LevelDTO.Type.Amateur)
 					{
-						money = (GameObject)Instantiate(moneyReward);
+						money = Instantiate(moneyReward);
 						money.GetComponentInChildren<UILabel>().text = "+" + dto.moneyReward.ToString();
 						gridReward.AddChild(money.transform);
 						money.transform.localScale = new Vector3(1, 1, 1);
@@ -387,15 +387,15 @@ public class GameController : Singleton<GameController>
 					//Pro Mode
 					else if (dto.type == LevelDTO.Type.Pro)
 					{
-						honor = (GameObject)Instantiate(honorReward);
+						honor = Instantiate(honorReward);
 						//for each car you win both
 						honor.GetComponentInChildren<UILabel>().text = "+" + (dto.honorBet * dto.rivals.Length).ToString();
 
 
-						money = (GameObject)Instantiate(moneyReward);
+						money = Instantiate(moneyReward);
 						money.GetComponentInChildren<UILabel>().text = "+" + (dto.moneyBet * dto.rivals.Length).ToString();
 
-						bar = (GameObject)Instantiate(barReward);
+						bar = Instantiate(barReward);
 						bar.GetComponentInChildren<UILabel>().text = "+" + dto.barReward.ToString();
 
 						gridReward.AddChild(money.transform);
@@ -422,7 +422,7 @@ public class GameController : Singleton<GameController>
 					}
 					else if (dto.type == LevelDTO.Type.Challenge)
 					{
-						bar = (GameObject)Instantiate(barReward);
+						bar = Instantiate(barReward);
 						bar.GetComponentInChildren<UILabel>().text = "+" + dto.barReward.ToString();
 
 						gridReward.AddChild(bar.transform);
@@ -445,7 +445,7 @@ public class GameController : Singleton<GameController>
 					//amateur mode
 					if (dto.type == LevelDTO.Type.Amateur)
 					{
-						GameObject moneyR = (GameObject)Instantiate(moneyReward);
+						GameObject moneyR = Instantiate(moneyReward);
 						moneyR.GetComponentInChildren<UILabel>().text = "+0";
 						gridReward.AddChild(moneyR.transform);
 						moneyR.transform.localScale = new Vector3(1, 1, 1);
@@ -453,13 +453,13 @@ public class GameController : Singleton<GameController>
 					//pro mode
 					else if (dto.type == LevelDTO.Type.Pro)
 					{
-						GameObject honorR = (GameObject)Instantiate(honorReward);
+						GameObject honorR = Instantiate(honorReward);
 						// On a loss the stake taken in StartRace is kept, so nothing is credited
 						// here.
 						honorR.GetComponentInChildren<UILabel>().text = "-" + dto.honorBet.ToString();
-						GameObject moneyR = (GameObject)Instantiate(moneyReward);
+						GameObject moneyR = Instantiate(moneyReward);
 						moneyR.GetComponentInChildren<UILabel>().text = "-" + dto.moneyBet.ToString();
-						GameObject barR = (GameObject)Instantiate(barReward);
+						GameObject barR = Instantiate(barReward);
 						barR.GetComponentInChildren<UILabel>().text = "+0";
 
 						gridReward.AddChild(moneyR.transform);
@@ -471,7 +471,7 @@ public class GameController : Singleton<GameController>
 					}
 					else if (dto.type == LevelDTO.Type.Challenge)
 					{
-						bar = (GameObject)Instantiate(barReward);
+						bar = Instantiate(barReward);
 						bar.GetComponentInChildren<UILabel>().text = "+0";
 
 						gridReward.AddChild(bar.transform);
@@ -558,7 +558,7 @@ public class GameController : Singleton<GameController>
 			money.GetComponentInChildren<UILabel>().text = "+" + (dto.moneyReward * 2).ToString();
 			Inventory.Instance.UpdateMoney(-dto.moneyReward);
 
-			GameObject moneyR = (GameObject)Instantiate(moneyReward);
+			GameObject moneyR = Instantiate(moneyReward);
 			moneyR.GetComponentInChildren<UILabel>().text = "+" + dto.moneyReward.ToString();
 			// Depth is raised so the items draw above the extra-rewards panel.
 			moneyR.GetComponent<UI2DSprite>().depth += 20;
@@ -578,14 +578,14 @@ public class GameController : Singleton<GameController>
 			Inventory.Instance.UpdateBars(-dto.barReward);
 
 
-			GameObject moneyR = (GameObject)Instantiate(moneyReward);
+			GameObject moneyR = Instantiate(moneyReward);
 			moneyR.GetComponentInChildren<UILabel>().text = "+" + (dto.moneyBet * dto.rivals.Length).ToString();
 			moneyR.GetComponent<UI2DSprite>().depth += 20;
 			moneyR.GetComponentInChildren<UILabel>().depth += 20;
 			extraGrid.AddChild(moneyR.transform);
 			moneyR.transform.localScale = new Vector3(1, 1, 1);
 
-			GameObject barR = (GameObject)Instantiate(barReward);
+			GameObject barR = Instantiate(barReward);
 			barR.GetComponentInChildren<UILabel>().text = "+" + dto.barReward.ToString();
 			barR.GetComponent<UI2DSprite>().depth += 20;
 			barR.GetComponentInChildren<UILabel>().depth += 20;
@@ -599,7 +599,7 @@ public class GameController : Singleton<GameController>
 
 			Inventory.Instance.UpdateBars(-dto.barReward);
 
-			GameObject barR = (GameObject)Instantiate(barReward);
+			GameObject barR = Instantiate(barReward);
 			barR.GetComponentInChildren<UILabel>().text = "+" + dto.barReward.ToString();
 			barR.GetComponent<UI2DSprite>().depth += 20;
 			barR.GetComponentInChildren<UILabel>().depth += 20;

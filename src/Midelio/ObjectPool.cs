@@ -23,7 +23,7 @@ namespace Midelio
 				{
 					return null;
 				}
-				pooled = (GameObject)Instantiate(prefab);
+				pooled = Instantiate(prefab);
 				pooled.name = objectType;
 				pooledObjects.Add(pooled);
 			}
