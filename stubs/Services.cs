@@ -24,7 +24,7 @@ namespace GoogleMobileAds.Api
 	/// The SDK's interstitial: an empty ad unit id fails to load, and so does the next load once a test sets
 	/// failNextLoad (the network had no ad). A shown ad is closed by the player.
 	/// </summary>
-	public class BFInstertitialAd
+	public class InterstitialAd
 	{
 		public static bool failNextLoad;
 		readonly string adUnitId;
@@ -32,7 +32,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> AdClosed;
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
 
-		public BFInstertitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+		public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
 		public void LoadAd(AdRequest request)
 		{

@@ -25,7 +25,7 @@ public class AdTests
 		try
 		{
 			Engine.Reset();
-			BFInstertitialAd.failNextLoad = true;
+			InterstitialAd.failNextLoad = true;
 			Phone.Start(false);
 			Assert.Equal(1, failed);
 			Assert.Equal(0, Shows(Play.Log(() => Phone.Tap("MoreGames"))));

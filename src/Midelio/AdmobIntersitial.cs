@@ -5,7 +5,7 @@ namespace Midelio
 {
 	public class AdmobIntersitial : MonoBehaviour
 	{
-		private BFInstertitialAd interstitial;
+		private InterstitialAd interstitial;
 
 		private string adUnitId;
 
@@ -39,7 +39,7 @@ namespace Midelio
 
 		void CreateAd()
 		{
-			interstitial = new BFInstertitialAd(adUnitId);
+			interstitial = new InterstitialAd(adUnitId);
 
 			// Called when the ad is closed.
 			interstitial.AdClosed  += this.HandleAdClosed;
