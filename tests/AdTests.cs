@@ -10,14 +10,14 @@ public class AdTests
 	static int Shows(string log) { return Regex.Matches(log, "Interstitial shown").Count; }
 
 	[Fact]
-	public void A1_TheAdmobInterstitialLoadsAtStartShowsOnRequestAndLoadsAgain()
+	public void TheAdmobInterstitialLoadsAtStartShowsOnRequestAndLoadsAgain()
 	{
 		Assert.Contains("AdmobIntersitial :: Loaded", Play.Log(() => Phone.Start()));
 		Assert.Equal(2, Shows(Play.Log(() => { Phone.Tap("MoreGames"); Phone.Tap("MoreGames"); })));
 	}
 
 	[Fact]
-	public void A1_AFailedLoadAndARequestWithNoneLoadedReportAdFailed()
+	public void AFailedLoadAndARequestWithNoneLoadedReportAdFailed()
 	{
 		int failed = 0;
 		Action<AdvertisingManager.AdType> count = type => failed++;
@@ -38,7 +38,7 @@ public class AdTests
 	}
 
 	[Fact]
-	public void A2_TriggersShowThroughTheChosenNetwork()
+	public void TriggersShowThroughTheChosenNetwork()
 	{
 		Phone.Start();
 		GameObject holder = new GameObject("Trigger");

@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void M1_GarageShowsEachCarOwnedOrForSaleWithBarsPricesAndLiveButtons()
+	public void GarageShowsEachCarOwnedOrForSaleWithBarsPricesAndLiveButtons()
 	{
 		Play.NewPlayer(300);
 		Assert.True(Play.Shown("Owned0"));
@@ -28,7 +28,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M2_BuyingACarTakesItsPriceAndMakesItTheCurrentCar()
+	public void BuyingACarTakesItsPriceAndMakesItTheCurrentCar()
 	{
 		Play.NewPlayer(20000);
 		Assert.True(Play.Car(0).owned);
@@ -44,7 +44,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M3_UpgradesCostByPointsAndCarPriceAndStopAtTheMaxOrWhenUnaffordable()
+	public void UpgradesCostByPointsAndCarPriceAndStopAtTheMaxOrWhenUnaffordable()
 	{
 		Play.NewPlayer(1000);
 		Play.Car(0).powerEnginePoints = 9;
@@ -64,7 +64,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M4_PaintGoesIntoTheCarsDataAndOntoTheRaceCar()
+	public void PaintGoesIntoTheCarsDataAndOntoTheRaceCar()
 	{
 		Play.NewPlayer();
 		GameObject.Find("Picker0").GetComponent<UIColorPicker>().value = new Color(1, 0, 0);
@@ -77,7 +77,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M5_PlayerDataOutlivesASceneChangeAndARestart()
+	public void PlayerDataOutlivesASceneChangeAndARestart()
 	{
 		Play.NewPlayer(1000, 20);
 		Play.Wallet.UpdateBars(-7);
@@ -101,7 +101,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M6_ChallengeLadderShowsItsStatesAndTheWaitAfterALoss()
+	public void ChallengeLadderShowsItsStatesAndTheWaitAfterALoss()
 	{
 		Engine.Reset();
 		PlayerPrefs.SetInt("challengeRace", 1);
@@ -121,7 +121,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M7_ARaceButtonSendsItsEventAndLoadsTheRaceWithItsConfig()
+	public void ARaceButtonSendsItsEventAndLoadsTheRaceWithItsConfig()
 	{
 		Play.NewPlayer();
 		ChallengeDTO config = GameObject.Find("Challenge0Race").GetComponent<ChallengeButton>().Config;
@@ -134,7 +134,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M8_TheBetCheckDimsTheRacesThePlayerCannotCover()
+	public void TheBetCheckDimsTheRacesThePlayerCannotCover()
 	{
 		Play.NewPlayer(400, 20);
 		Phone.Tap("Races");
@@ -152,7 +152,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M9_TutorialHintsFollowTheSavedStage()
+	public void TutorialHintsFollowTheSavedStage()
 	{
 		Phone.Start();
 		Assert.True(Play.Shown("HintBuy"));
@@ -168,7 +168,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M10_AClickIsLogged()
+	public void AClickIsLogged()
 	{
 		Phone.Start();
 		Assert.Contains("on click", Play.Log(() => Phone.Tap("Races")));

@@ -7,7 +7,7 @@ using Xunit;
 public class RaceTests
 {
 	[Fact]
-	public void R1_LoadRacePlacesTheCarsOnTheirLanesWithTheirStats()
+	public void LoadRacePlacesTheCarsOnTheirLanesWithTheirStats()
 	{
 		Play.NewPlayer(1000, 20);
 		GameController game = Play.Race("Pro1");
@@ -29,7 +29,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R1_KilometresAnHourAndACarWithoutNitro()
+	public void KilometresAnHourAndACarWithoutNitro()
 	{
 		Play.NewPlayer(20000);
 		Assert.True(Phone.Tap("Buy1"));
@@ -47,7 +47,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R2_StartTakesTheStakeAndTheLightGoesGreenAfterSixSeconds()
+	public void StartTakesTheStakeAndTheLightGoesGreenAfterSixSeconds()
 	{
 		Play.NewPlayer(1000, 20);
 		GameController game = Play.Race("Pro1");
@@ -75,7 +75,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R3_DriveByTouchThrottleGearNitroAndTilt()
+	public void DriveByTouchThrottleGearNitroAndTilt()
 	{
 		Play.NewPlayer();
 		GameController game = Play.Race("Amateur1");
@@ -108,7 +108,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R3_ShiftRatingsNitroFromSecondGearToEmptyAndLaneBounds()
+	public void ShiftRatingsNitroFromSecondGearToEmptyAndLaneBounds()
 	{
 		Play.NewPlayer();
 		GameController game = Play.Race("Amateur1");
@@ -137,7 +137,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R4_RivalsShiftUseNitroAndSteerAroundACarAhead()
+	public void RivalsShiftUseNitroAndSteerAroundACarAhead()
 	{
 		Play.NewPlayer();
 		Assert.True(Phone.Tap("Challenge0Race"));
@@ -159,7 +159,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R4_ARivalOnAnXSegmentTakesTheSideLaneAcrossIt()
+	public void ARivalOnAnXSegmentTakesTheSideLaneAcrossIt()
 	{
 		Play.NewPlayer();
 		Assert.True(Phone.Tap("Challenge0Race"));
@@ -173,7 +173,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R5_TrafficOnTheOtherLanesDrivesFromTheStartAndBrakes()
+	public void TrafficOnTheOtherLanesDrivesFromTheStartAndBrakes()
 	{
 		Play.NewPlayer();
 		Play.Race("Amateur1");
@@ -196,7 +196,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R6_HudPlaceNeedleTimeAndSlowMotionFinish()
+	public void HudPlaceNeedleTimeAndSlowMotionFinish()
 	{
 		Play.NewPlayer();
 		GameController game = Play.Race("Amateur1");
@@ -220,7 +220,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R7_AmateurWinPaysTheRewardAndFreezesBehindThePanel()
+	public void AmateurWinPaysTheRewardAndFreezesBehindThePanel()
 	{
 		Play.NewPlayer();
 		GameController game = Play.Race("Amateur1");
@@ -239,7 +239,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R7_ProWinPaysTheBetPerRivalAndTheStakeAndALossKeepsTheStake()
+	public void ProWinPaysTheBetPerRivalAndTheStakeAndALossKeepsTheStake()
 	{
 		Play.NewPlayer(1000, 20);
 		Play.Car(0).powerEnginePoints = Play.Car(0).topSpeedPoints = Play.Car(0).massPoints = 10;
@@ -273,7 +273,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R7_ChallengeWinAndLossAndTraining()
+	public void ChallengeWinAndLossAndTraining()
 	{
 		Play.NewPlayer();
 		Play.Car(0).powerEnginePoints = Play.Car(0).topSpeedPoints = Play.Car(0).massPoints = 10;
@@ -303,7 +303,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R8_StallingAfterGreenOrQuittingLosesTheRace()
+	public void StallingAfterGreenOrQuittingLosesTheRace()
 	{
 		Play.NewPlayer();
 		Play.Race("Amateur1");
@@ -321,7 +321,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R9_VideoDoublesAWinAndAVideoClosedEarlyOffersItAgain()
+	public void VideoDoublesAWinAndAVideoClosedEarlyOffersItAgain()
 	{
 		Play.NewPlayer();
 		Play.Race("Amateur1");
@@ -338,7 +338,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R10_BackOrMenuLeavesTheRace()
+	public void BackOrMenuLeavesTheRace()
 	{
 		foreach (string button in new[] { "Back", "Menu" })
 		{
@@ -353,7 +353,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void R11_TheAudioListenerFollowsTheSoundSetting()
+	public void TheAudioListenerFollowsTheSoundSetting()
 	{
 		Play.NewPlayer();
 		Assert.True(Play.Race("Amateur1").listener.enabled);
